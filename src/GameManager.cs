@@ -263,6 +263,8 @@ public class GameManager : MonoBehaviour {
 			gameOver.active = true;
 			GUISettingss.startNewGame = true;
 			GameConfig.loadGame = false;
+			// With manageSettings the next start loads any saved state, so the finished one goes.
+			GameConfig.CurrentGameState = GameConfig.cSplit.ToString();
 		}
 		
 	}
