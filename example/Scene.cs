@@ -21,7 +21,7 @@ public class Scene
         config.colorList = new Color[] {
             new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1),
             new Color(1, 1, 0), new Color(0, 1, 1), new Color(1, 0, 1),
-            new Color(1, 0.5f, 0), new Color(0.5f, 0, 1), new Color(0, 0, 0) };
+            new Color(1, 0.5f, 0), new Color(0.5f, 0, 1), new Color(0.5f, 0.5f, 1) };
         mainCamera = NewCamera("Main Camera");
         Camera guiCamera = NewCamera("GUI Camera");
 
