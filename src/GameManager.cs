@@ -206,13 +206,11 @@ public class GameManager : MonoBehaviour {
 					int selectedMarker = markerWheel.SelectedInteger;
 					if (selectedMarker != -1) {
 						if (selectedMarker == 0) {
-							// Hiding markers does not call NewEntry, so this change is not saved
-							// until the next entry.
 							markerWheel.CurrentCell.HideMarkers();						
 						} else {
 							markerWheel.CurrentCell.EnableMarkerOf(selectedMarker);
-							NewEntry();
 						}
+						NewEntry();
 					}
 				}
 			}

@@ -150,8 +150,11 @@ public class JobTests
         int index = Play.Index(cells, c => c.IntValue == 0);
         Play.PressCell(cells[index]);
         Play.PressWheel(cells[index], Enumerable.Range(1, 9).First(v => Allowed(cells, index, v)));
-        CCell marked = cells.First(c => c.IntValue == 0);
-        PressMarker(marked, 3);
+        int marked = Play.Index(cells, c => c.IntValue == 0);
+        PressMarker(cells[marked], 3);
+        CCell cleared = cells.Last(c => c.IntValue == 0);
+        PressMarker(cleared, 5);
+        PressMarker(cleared, 0);
         int[] values = cells.Select(c => c.IntValue).ToArray();
         bool[] givens = cells.Select(c => c.isGiven).ToArray();
         float time = GUISettingss.savedTime;
@@ -160,7 +163,7 @@ public class JobTests
         cells = scene.sudoku.Cells;
         Assert.Equal(values, cells.Select(c => c.IntValue));
         Assert.Equal(givens, cells.Select(c => c.isGiven));
-        Assert.Equal(new[] { 3 }, Enumerable.Range(1, 9).Where(v => Shown(cells[Play.Index(cells, c => c.IntValue == 0 && Shown(c).Any(s => s))])[v - 1]));
+        Assert.Equal(new[] { marked * 9 + 2 }, Enumerable.Range(0, 81 * 9).Where(m => Shown(cells[m / 9])[m % 9]));
         Assert.InRange(GUISettingss.savedTime, time + 0.9f, time + 1.1f);
         Assert.DoesNotContain("newGame", Play.Sounds.ToString());
 
