@@ -7,15 +7,15 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        int argument = Array.IndexOf(args, "--level");
+        int level = Array.IndexOf(args, "--level");
         if (Array.IndexOf(args, "--android") >= 0)
             Application.platform = RuntimePlatform.Android;
         Func<Scene> load = () =>
         {
             Scene scene = new Scene();
             scene.config.manageSettings = Array.IndexOf(args, "--manage") >= 0;
-            if (argument >= 0)
-                scene.config.levelOfDifficulty = (GameConfig.Difficulties)int.Parse(args[argument + 1]);
+            if (level >= 0)
+                scene.config.levelOfDifficulty = (GameConfig.Difficulties)int.Parse(args[level + 1]);
             scene.config.relaxMode = Array.IndexOf(args, "--relax") >= 0;
             scene.config.enableShowHint = Array.IndexOf(args, "--no-hints") < 0;
             scene.config.leaveMarkersOnColoredCell = Array.IndexOf(args, "--markers") >= 0;

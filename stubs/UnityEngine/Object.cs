@@ -86,7 +86,6 @@ namespace UnityEngine
         public override string name
         {
             get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public T GetComponent<T>()
@@ -205,7 +204,7 @@ namespace UnityEngine
                 Call(behaviour, "Update");
             foreach (Coroutine coroutine in coroutines.ToList())
             {
-                if (coroutines.Contains(coroutine) && coroutine.Ready && !coroutine.Step())
+                if (coroutine.Ready && !coroutine.Step())
                     coroutines.Remove(coroutine);
             }
             GUI.drawnText = null;

@@ -47,6 +47,8 @@ namespace UnityEngine
         public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
+            if (!gameObject.active)
+                return false;
             Vector3 c = transform.position + center, scale = transform.localScale;
             float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };
@@ -66,7 +68,7 @@ namespace UnityEngine
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
             }
-            if (!gameObject.active || near > far)
+            if (near > far)
                 return false;
             hitInfo = new RaycastHit { collider = this, distance = near, point = ray.origin + ray.direction * near };
             return true;
