@@ -47,7 +47,7 @@ public class JobTests
         Play.PressCell(cells.First(c => c.isGiven));
         Assert.False(scene.colorWheel.isHovering);
 
-        int index = Play.Index(cells, c => c.IntValue == 0);
+        int index = System.Array.FindIndex(cells, c => c.IntValue == 0);
         CCell cell = cells[index];
         int allowed = Enumerable.Range(1, 9).First(v => Allowed(cells, index, v));
         int denied = Enumerable.Range(1, 9).First(v => !Allowed(cells, index, v));
@@ -92,7 +92,7 @@ public class JobTests
     {
         Scene scene = Play.Start();
         CCell[] cells = scene.sudoku.Cells;
-        int index = Play.Index(cells, c => c.IntValue == 0);
+        int index = System.Array.FindIndex(cells, c => c.IntValue == 0);
         CCell cell = cells[index];
 
         PressMarker(cell, 4);
@@ -147,10 +147,10 @@ public class JobTests
     {
         Scene scene = Play.Start();
         CCell[] cells = scene.sudoku.Cells;
-        int index = Play.Index(cells, c => c.IntValue == 0);
+        int index = System.Array.FindIndex(cells, c => c.IntValue == 0);
         Play.PressCell(cells[index]);
         Play.PressWheel(cells[index], Enumerable.Range(1, 9).First(v => Allowed(cells, index, v)));
-        int marked = Play.Index(cells, c => c.IntValue == 0);
+        int marked = System.Array.FindIndex(cells, c => c.IntValue == 0);
         PressMarker(cells[marked], 3);
         CCell cleared = cells.Last(c => c.IntValue == 0);
         PressMarker(cleared, 5);
@@ -184,7 +184,7 @@ public class JobTests
         };
         Scene scene = Play.Start(oneEmpty);
         CCell[] cells = scene.sudoku.Cells;
-        int index = Play.Index(cells, c => c.IntValue == 0);
+        int index = System.Array.FindIndex(cells, c => c.IntValue == 0);
         Play.PressCell(cells[index]);
         Play.PressWheel(cells[index], 45 - cells.Skip(index / 9 * 9).Take(9).Sum(c => c.IntValue));
 
@@ -234,10 +234,10 @@ public class JobTests
     {
         Scene scene = Play.Start(s => Application.platform = RuntimePlatform.Android);
         CCell[] cells = scene.sudoku.Cells;
-        int index = Play.Index(cells, c => c.IntValue == 0 && c.boardCoord.x == 4);
+        int index = System.Array.FindIndex(cells, c => c.IntValue == 0 && c.boardCoord.x == 4);
         if (index < 0)
         {
-            index = Play.Index(cells, c => c.boardCoord.x == 4);
+            index = System.Array.FindIndex(cells, c => c.boardCoord.x == 4);
             cells[index].isGiven = false;
             cells[index].IntValue = 0;
         }

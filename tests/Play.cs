@@ -64,11 +64,6 @@ static class Play
         Press(point, 0.3f);
     }
 
-    public static int Index(CCell[] cells, Func<CCell, bool> match)
-    {
-        return Array.FindIndex(cells, c => match(c));
-    }
-
     public static Color ColorOf(GameObject obj)
     {
         return obj.GetComponent<Renderer>().material.color;

@@ -69,7 +69,7 @@ public class RuleTests
             Assert.Equal(cells[c].isGiven ? "1" : "0", fields[3 + c * 11]);
         }
 
-        int empty = Play.Index(cells, c => c.IntValue == 0 && c != cells[80]);
+        int empty = System.Array.FindIndex(cells, c => c.IntValue == 0 && c != cells[80]);
         fields[2 + empty * 11 + 2 + 8] = "1";
         fields[2 + 80 * 11] = "0";
         fields[3 + 80 * 11] = "0";

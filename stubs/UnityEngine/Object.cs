@@ -50,7 +50,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            Engine.objects.Add(this);
             transform = AddComponent<Transform>();
         }
 
@@ -172,7 +171,6 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static int frame;
@@ -220,7 +218,6 @@ namespace UnityEngine
         /// </summary>
         public static void Reload()
         {
-            objects.Clear();
             components.Clear();
             coroutines.Clear();
             Time.timeSinceLevelLoad = 0;
