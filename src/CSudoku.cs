@@ -164,48 +164,51 @@ public class CSudoku : MonoBehaviour
     /// </param>
     private void FillBoard(ref int[] values, bool cellFilled)
     {
-        /// test all cells whether they can share a number of the current sequence.
-        foreach (CCell current in cells)
+        bool falied;
+        do
         {
-            /// random the sequence.
-            ShuffleArray(values);
-            for (int i = 0; i < GameConfig.iGridSize; i++)
+            /// test all cells whether they can share a number of the current sequence.
+            foreach (CCell current in cells)
             {
-                // cellFilled makes the first value that passes the rules stick, and the rest of
-                // the shuffle is skipped.
-                if (!cellFilled && MatchRulesOfCell(values[i], current))
+                /// random the sequence.
+                ShuffleArray(values);
+                for (int i = 0; i < GameConfig.iGridSize; i++)
                 {
-                    /// if the integer matches all Sudoku rules, a new integer is
-                    /// created and assigned to this cell.
-                    current.IntValue = values[i];
-                    current.isGiven = true;
-                    cellFilled = true;
+                    // cellFilled makes the first value that passes the rules stick, and the rest of
+                    // the shuffle is skipped.
+                    if (!cellFilled && MatchRulesOfCell(values[i], current))
+                    {
+                        /// if the integer matches all Sudoku rules, a new integer is
+                        /// created and assigned to this cell.
+                        current.IntValue = values[i];
+                        current.isGiven = true;
+                        cellFilled = true;
+                    }
+                }
+                cellFilled = false;
+            }
+
+            /// if any cell failed to contain a valid integer...
+            falied = false;
+            foreach (CCell current in cells)
+            {
+                // The greedy pass can reach a cell where no value fits, leaving it at 0.
+                if (current.IntValue == 0)
+                {
+                    falied = true;
+                    break;
                 }
             }
-            cellFilled = false;
-        }
 
-        /// if any cell failed to contain a valid integer...
-        bool falied = false;
-        foreach (CCell current in cells)
-        {
-            // The greedy pass can reach a cell where no value fits, leaving it at 0.
-            if (current.IntValue == 0)
+            /// reset all values and start this logic from the beginning.
+            if (falied)
             {
-                falied = true;
-                break;
+                // Every value is cleared and filling restarts with fresh shuffles; isGiven flags
+                // stay as they were.
+                foreach (CCell current in cells)
+                    current.IntValue = 0;
             }
-        }
-
-        /// reset all values and start this logic from the beginning.
-        if (falied)
-        {
-            // Every value is cleared and filling restarts as a new recursive call with fresh
-            // shuffles; isGiven flags stay as they were.
-            foreach (CCell current in cells)
-                current.IntValue = 0;
-            FillBoard(ref values, false);
-        }
+        } while (falied);
     }
     /// <summary>
     /// Hide a N number of cells to configure the level of difficult of the game.

@@ -129,8 +129,7 @@ public class GameManager : MonoBehaviour {
 						_cellObj = _hit.collider.gameObject;
 						_cell = _cellObj.GetComponent<CCell>();
 					}
-					// _hit keeps the last successful raycast, so a miss here still tests the
-					// previously hit object.
+					// A miss leaves _hit empty, and the test below is false.
 					if (_hit.transform && _hit.transform.name == "Cell(Clone)" && _cell.IntValue != 0 && _cell.isGiven)
 					{
 						sudoku.ShowHint(_cell.IntValue);
@@ -163,7 +162,7 @@ public class GameManager : MonoBehaviour {
 						_cellObj = _hit.collider.gameObject;
 						_cell = _cellObj.GetComponent<CCell>();						
 					}
-					if (_hit.transform.name == "Cell(Clone)" && !_cell.isGiven)
+					if (_hit.transform && _hit.transform.name == "Cell(Clone)" && !_cell.isGiven)
 					{
 						if (_cell.IntValue <= 0)
 						{

@@ -105,6 +105,10 @@ public class JobTests
         PressMarker(cell, 5);
         Play.PressCell(cell);
         Play.PressWheel(cell, Enumerable.Range(1, 9).First(v => Allowed(cells, index, v)));
+        // A press off the board while the marker wheel waits to open.
+        Play.PressCell(cell);
+        Play.Press(Play.On(cell), 0);
+        Play.Press(new Vector3(10, 10, 0), 0.3f);
         Assert.DoesNotContain(true, Shown(cell));
     }
 
