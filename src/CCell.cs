@@ -139,9 +139,9 @@ public class CCell : MonoBehaviour
         CreateMarkers();
 
         if (markerDistributionPattern == Patterns.Box)
-            DistributeMakersOverBox();
+            DistributeMarkersOverBox();
         else if (markerDistributionPattern == Patterns.Circle)
-            DistributeMakersOverCircle();
+            DistributeMarkersOverCircle();
 
         HideMarkers();
     }
@@ -203,7 +203,7 @@ public class CCell : MonoBehaviour
     /// <summary>
     /// Places the markers in a square grid over the cell.
     /// </summary>
-    private void DistributeMakersOverBox()
+    private void DistributeMarkersOverBox()
     {
         int side = GameConfig.iSqrtGridSize;
         // With side 3 and cellLength 1 the step is 1/3, so markers sit at offsets -1/3, 0 and +1/3
@@ -231,7 +231,7 @@ public class CCell : MonoBehaviour
     /// <summary>
     /// Places the markers in a circle around the cell.
     /// </summary>
-    private void DistributeMakersOverCircle()
+    private void DistributeMarkersOverCircle()
     {
         int count = GameConfig.iGridSize;
         float radius = GameConfig.markRadius;

@@ -164,7 +164,7 @@ public class CSudoku : MonoBehaviour
     /// </param>
     private void FillBoard(ref int[] values, bool cellFilled)
     {
-        bool falied;
+        bool failed;
         do
         {
             /// test all cells whether they can share a number of the current sequence.
@@ -189,26 +189,26 @@ public class CSudoku : MonoBehaviour
             }
 
             /// if any cell failed to contain a valid integer...
-            falied = false;
+            failed = false;
             foreach (CCell current in cells)
             {
                 // The greedy pass can reach a cell where no value fits, leaving it at 0.
                 if (current.IntValue == 0)
                 {
-                    falied = true;
+                    failed = true;
                     break;
                 }
             }
 
             /// reset all values and start this logic from the beginning.
-            if (falied)
+            if (failed)
             {
                 // Every value is cleared and filling restarts with fresh shuffles; isGiven flags
                 // stay as they were.
                 foreach (CCell current in cells)
                     current.IntValue = 0;
             }
-        } while (falied);
+        } while (failed);
     }
     /// <summary>
     /// Hide a N number of cells to configure the level of difficult of the game.
