@@ -176,7 +176,7 @@ public class CGUIWheel : MonoBehaviour
             // such frame, and each one clears the flag 0.05 s later.
             if(GameManager.firstPush)
             {
-                StartCoroutine(waitASecond());
+                StartCoroutine(clearFirstPushLater());
             }
             
             /// Work on the GUIWheel only if the GUIWheel is not pushed (at the
@@ -237,7 +237,7 @@ public class CGUIWheel : MonoBehaviour
         }
     }
 
-    private IEnumerator waitASecond()
+    private IEnumerator clearFirstPushLater()
     {
         yield return new WaitForSeconds(0.05f);
         GameManager.firstPush = false;
@@ -416,18 +416,18 @@ public class CGUIWheel : MonoBehaviour
         int n = parts.Length / 2;
         int i = 0;
         // With 18 parts n is 9, so sectors are pi/9 (20 degrees) wide, and the angle is rotated
-        // back by high, 40 degrees.
-        float low, high = 2 * (Mathf.PI / n);
+        // back by offset, 40 degrees.
+        float low, offset = 2 * (Mathf.PI / n);
         // Atan2 returns -pi to pi, so a negative result is wrapped into 0 to 2pi. A press straight
         // above gives 90 - 40 = 50 degrees, sector 2; straight right gives -40, wrapped to 320,
         // sector 16.
-        float varTheta = theta - high;
+        float varTheta = theta - offset;
 
         /// This condition is needed to allow the algorithm to work correctly when
         /// using the 3th part. In this case, its left boundary lies between 
         /// 11*pi/3 <=theta<13*pi/3 
         if (varTheta < 0)
-            varTheta = 2 * Mathf.PI + theta - high;
+            varTheta = 2 * Mathf.PI + theta - offset;
 
         /// iterates all angle limits according to the number of shape parts.
         low = 0.0f;
