@@ -9,7 +9,7 @@ using System;
 [ExecuteInEditMode]
 public class GameConfig : MonoBehaviour
 {
-    public UnityEngine.Color[] colorList;
+    public Color[] colorList;
     public static Color[] colors;
 
     public bool manageSettings;

@@ -284,10 +284,7 @@ public class GameManager : MonoBehaviour {
 		string[] data = loadState.Split(GameConfig.cSplit);
 		int i = 0;
 		
-		// The saved time is parsed only to move past it; the timer comes from
-		// GUISettingss.savedTime.
-		float tempt = (float)System.Convert.ToDouble(data[i]);
-
+		// The saved time is skipped; the timer comes from GUISettingss.savedTime.
 		i++;
 		int cellCount = System.Convert.ToInt16(data[i]);
 		i++;
