@@ -206,6 +206,8 @@ namespace UnityEngine
                     coroutines.Remove(coroutine);
             }
             GUI.drawnText = null;
+            // The GUI starts every frame unscaled, as in the engine.
+            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1, 1, 1));
             foreach (MonoBehaviour behaviour in Live().Where(b => b.started))
                 Call(behaviour, "OnGUI");
 
