@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each job of the game, played through the example's scene.
+/// One test for each thing the game does, played through the example's scene.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     /// <summary>True when no other cell in the row, column or region of cells[index] holds value.</summary>
     public static bool Allowed(CCell[] cells, int index, int value)
