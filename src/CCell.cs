@@ -294,17 +294,17 @@ public class CCell : MonoBehaviour
     /// <summary>
     /// Darkens this cell for a lapse of time.
     /// </summary>
-    /// <param name="I">
+    /// <param name="lightness">
     /// The factor by which the color components are divided.
     /// </param>
     /// <param name="time">
     /// The time lapse the cell stays darkened.
     /// </param>
-    public void ChangeColorLightness(int I, float time)
+    public void ChangeColorLightness(int lightness, float time)
     {
-        // This darkens from the target colour, not the animated one. With I = 3, (0.9, 0.6, 0.3)
-        // becomes (0.3, 0.2, 0.1). Alpha is set to 1.
-        opaqueColor = new Color(color.r / I, color.g / I, color.b / I);
+        // This darkens from the target colour, not the animated one. With lightness = 3,
+        // (0.9, 0.6, 0.3) becomes (0.3, 0.2, 0.1). Alpha is set to 1.
+        opaqueColor = new Color(color.r / lightness, color.g / lightness, color.b / lightness);
         transform.GetComponent<Renderer>().material.color = opaqueColor;
         _time = time;
         bAnimateLightness = true;
